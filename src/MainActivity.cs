@@ -144,9 +144,7 @@ namespace PosAndroid
 
                 if (string.IsNullOrEmpty(ipAddress))
                 {
-                    // The empty-entry fallback here is a bare address, not DfltUrl; it is saved
-                    // and passed to LoadUrl as it stands, with no scheme added.
-                    ipAddress = "192.168.1.230";
+                    ipAddress = DfltUrl;
                 }
 
                 fileText = ipAddress;

@@ -93,6 +93,11 @@ namespace PosAndroid.Tests
             Assert.Equal("http://127.0.0.1:8081/pos", File.ReadAllText(SavedFile));
             Assert.Same(page, Page(activity));
             Assert.Equal("http://127.0.0.1:8081/pos", page.Url);
+
+            activity.OnBackPressed();
+            Enter(activity, "", "OK");
+            Assert.Equal(DefaultAddress, File.ReadAllText(SavedFile));
+            Assert.Equal(DefaultAddress, page.Url);
         }
 
         [Fact]
