@@ -171,7 +171,7 @@ namespace PosAndroid
                     }
                     else
                     {
-                        webView.LoadUrl(srvIp);
+                        webView.LoadUrl(srvIp.Contains("://") ? srvIp : "http://" + srvIp);
                     }
                 }
             });
@@ -208,9 +208,8 @@ namespace PosAndroid
             // it to an external browser.
             webView.SetWebViewClient(new WebViewClient());
 
-            // srvIp goes to LoadUrl exactly as typed or read from the file, so it must be a
-            // complete URL with scheme for the page to open.
-            webView.LoadUrl(srvIp);
+            // A bare address, such as a plain IP, opens over http.
+            webView.LoadUrl(srvIp.Contains("://") ? srvIp : "http://" + srvIp);
         }
 
 

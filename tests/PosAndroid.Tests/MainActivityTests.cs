@@ -98,6 +98,11 @@ namespace PosAndroid.Tests
             Enter(activity, "", "OK");
             Assert.Equal(DefaultAddress, File.ReadAllText(SavedFile));
             Assert.Equal(DefaultAddress, page.Url);
+
+            activity.OnBackPressed();
+            Enter(activity, "127.0.0.1:8080/pos", "OK");
+            Assert.Equal(Address, page.Url);
+            Assert.Equal(Address, Page(Start()).Url);
         }
 
         [Fact]
