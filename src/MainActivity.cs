@@ -27,9 +27,9 @@ namespace PosAndroid
 
 
             // Get the local application data directory
-            string externalStorageDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+            string localDataDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
-            string filePath = Path.Combine(externalStorageDirectory, fileName);
+            string filePath = Path.Combine(localDataDirectory, fileName);
             
             // if needed file does not exists - ask for the server address
             if (!File.Exists(filePath)) // Check if file exists
@@ -75,7 +75,7 @@ namespace PosAndroid
                 Toast.MakeText(this, "You entered: "+ipAddress, ToastLength.Short).Show();
 
                 // Get the local application data directory
-                string externalStorageDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                string localDataDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
                 // An empty entry falls back to DfltUrl, and that value is both saved and loaded.
                 if (string.IsNullOrEmpty(ipAddress))
@@ -88,11 +88,11 @@ namespace PosAndroid
                 {
                     // The path is built with "/" here, while OnCreate uses Path.Combine; both must
                     // resolve to the same file or the address is asked for again on every start.
-                    File.WriteAllText(externalStorageDirectory + "/" + fileName, fileText);
+                    File.WriteAllText(localDataDirectory + "/" + fileName, fileText);
                 }
                 catch (Exception ex)
                 {
-                    new AlertDialog.Builder(this).SetMessage("could not write file: " + externalStorageDirectory + "/" + fileName + " Error:" + ex.Message).Show();
+                    new AlertDialog.Builder(this).SetMessage("could not write file: " + localDataDirectory + "/" + fileName + " Error:" + ex.Message).Show();
 
                 }
                 finally
@@ -140,7 +140,7 @@ namespace PosAndroid
                 Toast.MakeText(this, "You entered: " + ipAddress, ToastLength.Short).Show();
 
                 // Get the local application data directory
-                string externalStorageDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                string localDataDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
                 if (string.IsNullOrEmpty(ipAddress))
                 {
@@ -151,11 +151,11 @@ namespace PosAndroid
 
                 try
                 {
-                    File.WriteAllText(externalStorageDirectory + "/" + fileName, fileText);
+                    File.WriteAllText(localDataDirectory + "/" + fileName, fileText);
                 }
                 catch (Exception ex)
                 {
-                    new AlertDialog.Builder(this).SetMessage("could not write file: " + externalStorageDirectory + "/" + fileName + " Error:" + ex.Message).Show();
+                    new AlertDialog.Builder(this).SetMessage("could not write file: " + localDataDirectory + "/" + fileName + " Error:" + ex.Message).Show();
 
                 }
                 finally
