@@ -101,7 +101,6 @@ namespace PosAndroid
 
                     Toast.MakeText(this, "Data Info: " + fileText, ToastLength.Short).Show();
 
-                    srvIp = fileText;
                     // Runs from finally, so the page still loads with the entered value even when
                     // saving failed; the address is then asked again on the next start.
                     StartWebView();
@@ -134,7 +133,6 @@ namespace PosAndroid
                 // save string info to file
                 // Get the input from the user
                 string ipAddress = input.Text;
-                string fileName = "srvip.txt";
                 string fileText = ""; // Set default text
 
                 Toast.MakeText(this, "You entered: " + ipAddress, ToastLength.Short).Show();
